@@ -1,0 +1,20 @@
+using UnityEngine;
+public class Fireball_Movement : MonoBehaviour
+{
+    private float time;
+    // Start is called before the first frame update
+    void Start()
+    {
+        time = 0;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        time += Time.deltaTime;
+        if(time >= 15)
+        {
+            Destroy(gameObject);
+        }
+    }
+}
