@@ -45,9 +45,9 @@ public class Spawn_Follower : MonoBehaviour
     }
 
     private void checkFreeSpace(){
-        for (int gridX = tiles.cellBounds.xMin; gridX < tiles.cellBounds.xMax; gridX++)
+        for (int gridX = tiles.cellBounds.yMin; gridX < tiles.cellBounds.yMax; gridX++)
         {
-            for (int gridY = tiles.cellBounds.yMin; gridY < tiles.cellBounds.yMax; gridY++)
+            for (int gridY = tiles.cellBounds.xMin; gridY < tiles.cellBounds.xMax; gridY++)
             {
                 tempVectorInt = new Vector3Int(gridY, gridX, 0);
                 if(!tiles.HasTile(tempVectorInt))

@@ -54,9 +54,9 @@ public class Spawn_Patrols : MonoBehaviour
     }
 
     private void checkPlatforms(){
-        for (int gridX = tiles.cellBounds.xMin; gridX < tiles.cellBounds.xMax; gridX++)
+        for (int gridX = tiles.cellBounds.yMin; gridX < tiles.cellBounds.yMax; gridX++)
         {
-            for (int gridY = tiles.cellBounds.yMin; gridY < tiles.cellBounds.yMax; gridY++)
+            for (int gridY = tiles.cellBounds.xMin; gridY < tiles.cellBounds.xMax; gridY++)
             {
                 if(tiles.GetTile(new Vector3Int(gridY, gridX, 0)) != null && platTrigger == false)
                 {
