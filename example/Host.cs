@@ -45,7 +45,7 @@ public static class Host
         var player = GameObject.Find("Player")?.transform.position;
         return $"t={Time.time:0.00} player={(player is { } p ? $"({p.x:0.00}, {p.y:0.00})" : "gone")} lives={Lives} " +
             $"score={Score} coins={Count("Spawn Collectibles")} patrols={Count("Spawn Patrols")} " +
-            $"followers={Count("Spawn Follower")} pingpongs={Count("Spawn Ping Pongs")} buffs={Count("Spawn Buffs")} " +
+            $"followers={Count("Spawn Follower")} pingpongs={Count("Spawn Ping Pongs")} buffs={Count("Spawn Buffs")} fireballs={Count("Fireballs")} " +
             $"power={(Player_Movement.killState ? "on" : "off")} panel={Panel}";
     }
 }

@@ -60,7 +60,7 @@ public static class SampleScene
         (buffs.prefab, buffs.parent) = (buff.transform, buffs.transform);
 
         var coin = Resources.Add("Coin", Make("Coin"));
-        Box<BoxCollider2D>(coin, 0.4f, 0.4f).isTrigger = true;
+        Box<BoxCollider2D>(coin, 0.3f, 0.3f).isTrigger = true;
         coin.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "bomb" };
         coin.AddComponent<Coin_Script>();
         var coins = Make("Spawn Collectibles").AddComponent<Spawn_Collectibles>();

@@ -72,9 +72,9 @@ namespace UnityEngine
 
         static bool Meets((Vector2 min, Vector2 max) a, Collider2D other, float margin)
         {
-            bool Overlap(Vector2 min, Vector2 max) =>
-                a.min.x < max.x + margin && min.x < a.max.x + margin && a.min.y < max.y + margin && min.y < a.max.y + margin;
-            if (other is not TilemapCollider2D) return Overlap(Box(other).Item1, Box(other).Item2);
+            bool Overlap((Vector2 min, Vector2 max) b) =>
+                a.min.x < b.max.x + margin && b.min.x < a.max.x + margin && a.min.y < b.max.y + margin && b.min.y < a.max.y + margin;
+            if (other is not TilemapCollider2D) return Overlap(Box(other));
             var map = other.GetComponent<Tilemap>();
             var grow = new Vector2(margin, margin);
             Vector3Int from = map.WorldToCell(a.min + grow * -1), to = map.WorldToCell(a.max + grow);
@@ -83,7 +83,7 @@ namespace UnityEngine
                 {
                     var cell = new Vector3Int(x, y, 0);
                     var min = map.CellToWorld(cell);
-                    if (map.HasTile(cell) && Overlap(new Vector2(min.x, min.y), new Vector2(min.x + map.cellSize.x, min.y + map.cellSize.y)))
+                    if (map.HasTile(cell) && Overlap((new Vector2(min.x, min.y), new Vector2(min.x + map.cellSize.x, min.y + map.cellSize.y))))
                         return true;
                 }
             return false;
@@ -92,7 +92,8 @@ namespace UnityEngine
         public static void Simulate(float step)
         {
             var all = Colliders();
-            var solids = all.Where(c => !c.isTrigger && !IsDynamic(c)).ToList();
+            var dynamic = all.Where(IsDynamic).ToHashSet();
+            var solids = all.Where(c => !c.isTrigger && !dynamic.Contains(c)).ToList();
             foreach (var rb in GameObject.scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).Where(IsDynamic).ToList())
             {
                 var col = rb.GetComponent<Collider2D>();
@@ -119,7 +120,6 @@ namespace UnityEngine
                 }
             }
 
-            var dynamic = all.Where(IsDynamic).ToHashSet();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
