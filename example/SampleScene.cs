@@ -66,7 +66,7 @@ public static class SampleScene
         var coins = Make("Spawn Collectibles").AddComponent<Spawn_Collectibles>();
         (coins.prefab, coins.parent) = (coin.transform, coins.transform);
 
-        var pingPongs = Make("Spawn Ping Pongs");
+        Make("Spawn Ping Pongs");
         var fireballs = Make("Fireballs");
         var fireball = Make("Fireball", 2, -4.125f, "Fireball", fireballs.transform);
         Box<BoxCollider2D>(fireball, 0.5f, 0.5f);
