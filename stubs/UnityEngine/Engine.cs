@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> destroyed = new();
         static readonly HashSet<MonoBehaviour> started = new();
+        static readonly HashSet<string> logged = new();
 
         public static void Frame()
         {
@@ -60,7 +61,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Console.WriteLine($"{b.GetType().Name}.{message}: {e.InnerException.Message}");
+                var log = $"{b.GetType().Name}.{message}: {e.InnerException.Message}";
+                if (logged.Add(log)) Console.WriteLine(log);
             }
         }
     }
