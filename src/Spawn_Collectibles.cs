@@ -51,13 +51,13 @@ public class Spawn_Collectibles : MonoBehaviour
     }
 
     private void checkFreeSpace(){
-      for (int gridX = tiles.cellBounds.yMin; gridX < tiles.cellBounds.yMax; gridX++)
+      for (int gridY = tiles.cellBounds.yMin; gridY < tiles.cellBounds.yMax; gridY++)
       {
-          for (int gridY = tiles.cellBounds.xMin; gridY < tiles.cellBounds.xMax; gridY++)
+          for (int gridX = tiles.cellBounds.xMin; gridX < tiles.cellBounds.xMax; gridX++)
           {
-                if(tiles.HasTile(new Vector3Int(gridY, gridX, 0)))
+                if(tiles.HasTile(new Vector3Int(gridX, gridY, 0)))
                 {
-                    Transform instance = Instantiate(prefab, grid.CellToWorld(new Vector3Int(gridY,gridX,0)) + new Vector3(0.3125f, 0.9365f, 0), Quaternion.identity, parent);
+                    Transform instance = Instantiate(prefab, grid.CellToWorld(new Vector3Int(gridX,gridY,0)) + new Vector3(0.3125f, 0.9365f, 0), Quaternion.identity, parent);
                 }
           }
       }

@@ -45,11 +45,11 @@ public class Spawn_Follower : MonoBehaviour
     }
 
     private void checkFreeSpace(){
-        for (int gridX = tiles.cellBounds.yMin; gridX < tiles.cellBounds.yMax; gridX++)
+        for (int gridY = tiles.cellBounds.yMin; gridY < tiles.cellBounds.yMax; gridY++)
         {
-            for (int gridY = tiles.cellBounds.xMin; gridY < tiles.cellBounds.xMax; gridY++)
+            for (int gridX = tiles.cellBounds.xMin; gridX < tiles.cellBounds.xMax; gridX++)
             {
-                tempVectorInt = new Vector3Int(gridY, gridX, 0);
+                tempVectorInt = new Vector3Int(gridX, gridY, 0);
                 if(!tiles.HasTile(tempVectorInt))
                 {
                     if(tiles.CellToWorld(tempVectorInt).x >= -8.4375f &&
@@ -57,7 +57,7 @@ public class Spawn_Follower : MonoBehaviour
                         tiles.CellToWorld(tempVectorInt).y >= -3.125f &&
                         tiles.CellToWorld(tempVectorInt).y <= 4.0625f)
                         {
-                            freeSpaceList.Add(new Vector3Int(gridY,gridX,0));
+                            freeSpaceList.Add(new Vector3Int(gridX,gridY,0));
                         }
                 }
             }

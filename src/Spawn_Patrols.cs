@@ -54,15 +54,15 @@ public class Spawn_Patrols : MonoBehaviour
     }
 
     private void checkPlatforms(){
-        for (int gridX = tiles.cellBounds.yMin; gridX < tiles.cellBounds.yMax; gridX++)
+        for (int gridY = tiles.cellBounds.yMin; gridY < tiles.cellBounds.yMax; gridY++)
         {
-            for (int gridY = tiles.cellBounds.xMin; gridY < tiles.cellBounds.xMax; gridY++)
+            for (int gridX = tiles.cellBounds.xMin; gridX < tiles.cellBounds.xMax; gridX++)
             {
-                if(tiles.GetTile(new Vector3Int(gridY, gridX, 0)) != null && platTrigger == false)
+                if(tiles.GetTile(new Vector3Int(gridX, gridY, 0)) != null && platTrigger == false)
                 {
-                    platPosList.Add(new Vector3Int(gridY+1, gridX+2, 0));
+                    platPosList.Add(new Vector3Int(gridX+1, gridY+2, 0));
                     platTrigger = true;
-                }else if(tiles.GetTile(new Vector3Int(gridY, gridX, 0)) == null)
+                }else if(tiles.GetTile(new Vector3Int(gridX, gridY, 0)) == null)
                 {
                     platTrigger = false;
                 }
