@@ -83,9 +83,9 @@ public class Player_Movement : MonoBehaviour
      private bool groundCheck(){
          bool left = Physics2D.Raycast(new Vector2(transform.position.x-0.2125f, transform.position.y),Vector2.down, 0.4125f, LayerMask.GetMask("Platform"));
          bool right = Physics2D.Raycast(new Vector2(transform.position.x+0.2125f, transform.position.y),Vector2.down, 0.4125f,  LayerMask.GetMask("Platform"));
-         bool bordeLeft = Physics2D.Raycast(new Vector2(transform.position.x-0.2125f, transform.position.y),Vector2.down, 0.4125f, LayerMask.GetMask("Border"));
-         bool bordeRight = Physics2D.Raycast(new Vector2(transform.position.x+0.2125f, transform.position.y),Vector2.down, 0.4125f,  LayerMask.GetMask("Border"));
-        if(left || right || bordeLeft || bordeRight){
+         bool borderLeft = Physics2D.Raycast(new Vector2(transform.position.x-0.2125f, transform.position.y),Vector2.down, 0.4125f, LayerMask.GetMask("Border"));
+         bool borderRight = Physics2D.Raycast(new Vector2(transform.position.x+0.2125f, transform.position.y),Vector2.down, 0.4125f,  LayerMask.GetMask("Border"));
+        if(left || right || borderLeft || borderRight){
             jumpTime = 0;
             return true;
         }else{
@@ -96,9 +96,9 @@ public class Player_Movement : MonoBehaviour
      private bool ceilingCheck(){
          bool left = Physics2D.Raycast(new Vector2(transform.position.x-0.2125f, transform.position.y),Vector2.up, 0.4125f, LayerMask.GetMask("Platform"));
          bool right = Physics2D.Raycast(new Vector2(transform.position.x+0.2125f, transform.position.y),Vector2.up, 0.4125f,  LayerMask.GetMask("Platform"));
-         bool bordeLeft = Physics2D.Raycast(new Vector2(transform.position.x-0.2125f, transform.position.y),Vector2.up, 0.4125f, LayerMask.GetMask("Border"));
-         bool bordeRight = Physics2D.Raycast(new Vector2(transform.position.x+0.2125f, transform.position.y),Vector2.up, 0.4125f,  LayerMask.GetMask("Border"));
-        if(left || right || bordeLeft || bordeRight){
+         bool borderLeft = Physics2D.Raycast(new Vector2(transform.position.x-0.2125f, transform.position.y),Vector2.up, 0.4125f, LayerMask.GetMask("Border"));
+         bool borderRight = Physics2D.Raycast(new Vector2(transform.position.x+0.2125f, transform.position.y),Vector2.up, 0.4125f,  LayerMask.GetMask("Border"));
+        if(left || right || borderLeft || borderRight){
             jumpTime = 0;
             return true;
         }else{
