@@ -29,7 +29,7 @@ public class Spawn_Buffs : MonoBehaviour
             time += Time.deltaTime;
             if(time >= 15)
             {
-                Transform instance = Instantiate(prefab, new Vector2(0,0), Quaternion.identity, parent);
+                Instantiate(prefab, new Vector2(0,0), Quaternion.identity, parent);
                 time = 0;
             }
         }

@@ -57,7 +57,7 @@ public class Spawn_Collectibles : MonoBehaviour
           {
                 if(tiles.HasTile(new Vector3Int(gridX, gridY, 0)))
                 {
-                    Transform instance = Instantiate(prefab, grid.CellToWorld(new Vector3Int(gridX,gridY,0)) + new Vector3(0.3125f, 0.9365f, 0), Quaternion.identity, parent);
+                    Instantiate(prefab, grid.CellToWorld(new Vector3Int(gridX,gridY,0)) + new Vector3(0.3125f, 0.9365f, 0), Quaternion.identity, parent);
                 }
           }
       }

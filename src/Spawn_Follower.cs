@@ -31,7 +31,7 @@ public class Spawn_Follower : MonoBehaviour
     void init(){
         if(spawnTrigger == true)
         {
-            Transform instance = Instantiate(prefab, grid.CellToWorld(freeSpaceArr[Random.Range(0,freeSpaceArr.Length)]), Quaternion.identity, parent);
+            Instantiate(prefab, grid.CellToWorld(freeSpaceArr[Random.Range(0,freeSpaceArr.Length)]), Quaternion.identity, parent);
             timeInSecs = 0;
             spawnTrigger = false;
         }
@@ -68,7 +68,7 @@ public class Spawn_Follower : MonoBehaviour
     private void spawnFollower(){
         if(transform.childCount < 4 && !Player_Movement.killState)
         {
-            Transform instance = Instantiate(prefab, grid.CellToWorld(freeSpaceArr[Random.Range(0,freeSpaceArr.Length)]), Quaternion.identity, parent);
+            Instantiate(prefab, grid.CellToWorld(freeSpaceArr[Random.Range(0,freeSpaceArr.Length)]), Quaternion.identity, parent);
         }
     }
 

@@ -35,8 +35,8 @@ public class Spawn_Patrols : MonoBehaviour
     {
         if(spawnTrigger == true)
         {
-            Transform instance1 = Instantiate(prefab, grid.CellToWorld(platPosArr[Random.Range(0,platPosArr.Length)]) , Quaternion.identity, parent);
-            Transform instance2 = Instantiate(prefab, grid.CellToWorld(platPosArr[Random.Range(0,platPosArr.Length)]) , Quaternion.identity, parent);
+            Instantiate(prefab, grid.CellToWorld(platPosArr[Random.Range(0,platPosArr.Length)]) , Quaternion.identity, parent);
+            Instantiate(prefab, grid.CellToWorld(platPosArr[Random.Range(0,platPosArr.Length)]) , Quaternion.identity, parent);
             timeInSecs = 0;
             spawnTrigger = false;
         }
@@ -70,7 +70,7 @@ public class Spawn_Patrols : MonoBehaviour
         }
     }
     private void spawnPatrol(){
-        Transform instance3 = Instantiate(prefab, grid.CellToWorld(platPosArr[Random.Range(0,platPosArr.Length)]) , Quaternion.identity, parent);
+        Instantiate(prefab, grid.CellToWorld(platPosArr[Random.Range(0,platPosArr.Length)]) , Quaternion.identity, parent);
     }
     
     private void time()
