@@ -10,7 +10,7 @@ public class Buff_Script : MonoBehaviour
     
     private void Update()
     {
-        time += 1f * Time.deltaTime;
+        time += Time.deltaTime;
         if(time >= 8)
         {
             Destroy(gameObject);

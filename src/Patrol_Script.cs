@@ -61,7 +61,7 @@ public class Patrol_Script : MonoBehaviour
     }
 
     private void cliffCheck(){
-        patrolPosition = new Vector3(transform.position.x,transform.position.y,transform.position.z);
+        patrolPosition = transform.position;
         bottom = tiles.WorldToCell(patrolPosition + new Vector3(0,-0.625f,0));
         if(flipCount > 0){
             if(!tiles.HasTile(bottom) && detectPlat){
