@@ -9,7 +9,7 @@ public class Follower_Script : MonoBehaviour
     private float time;
     private float afterSpawnTime;
     private float duration;
-    private bool instance;
+    private bool needsBubble;
 
     // Start is called before the first frame update
     void Start()
@@ -37,12 +37,12 @@ public class Follower_Script : MonoBehaviour
                     transform.localScale = new Vector3(7.8f,7.8f,1);
                 }
                 rb.bodyType = RigidbodyType2D.Dynamic;
-                instance = true;
+                needsBubble = true;
             }else{
                 rb.bodyType = RigidbodyType2D.Static;
-                if(instance)
+                if(needsBubble)
                 {
-                    instance = false;
+                    needsBubble = false;
                     Instantiate(Resources.Load("Bubble"), transform.position, Quaternion.identity, GetComponent<Transform>());
                 }
             }

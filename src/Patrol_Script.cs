@@ -13,7 +13,7 @@ public class Patrol_Script : MonoBehaviour
     private BoxCollider2D box;
     private float afterSpawnTime;
     private bool detectPlat;
-    private bool instance;
+    private bool needsBubble;
     private int flipCount;
 
 
@@ -48,12 +48,12 @@ public class Patrol_Script : MonoBehaviour
     private void movePatrol(){
         if(!Player_Movement.killState){
             rb.bodyType = RigidbodyType2D.Dynamic;
-            instance = true;
+            needsBubble = true;
         }else{
             rb.bodyType = RigidbodyType2D.Static;
-            if(instance)
+            if(needsBubble)
             {
-                instance = false;
+                needsBubble = false;
                 Instantiate(Resources.Load("Bubble"), transform.position, Quaternion.identity, GetComponent<Transform>());
             }
         }
